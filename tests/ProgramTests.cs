@@ -7,10 +7,10 @@ namespace objCleaner
 {
     public class ProgramTests
     {
-        static string Run(string[] args, TextWriter output, TextWriter error)
+        static string Run(params string[] args)
         {
+            var output = new StringWriter();
             Console.SetOut(output);
-            Console.SetError(error);
             Assembly.Load("objCleaner").GetType("objCleaner.Program")
                 .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static)
                 .Invoke(null, new object[] { args });
@@ -21,7 +21,7 @@ namespace objCleaner
         {
             var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".obj");
             File.WriteAllText(file, obj);
-            printed = Run(new[] { file }, new StringWriter(), new StringWriter());
+            printed = Run(file);
             return File.ReadAllText(file + "_new.obj");
         }
 
@@ -34,11 +34,11 @@ namespace objCleaner
         }
 
         [Theory]
-        [InlineData("f 5 5 6 7", "f 5 6 7\n")]
-        [InlineData("f 5 6 7 5", "f 5 6 7\n")]
-        public void ReducesQuadWithOneRepeatedCorner(string face, string expected)
+        [InlineData("f 5 5 6 7")]
+        [InlineData("f 5 6 7 5")]
+        public void ReducesQuadWithOneRepeatedCorner(string face)
         {
-            Assert.Equal(expected, Clean(face, out var printed));
+            Assert.Equal("f 5 6 7\n", Clean(face, out var printed));
             Assert.Equal("deleted 0 lines, reduced 1 lines\n", printed);
         }
 
@@ -46,7 +46,8 @@ namespace objCleaner
         public void NoArgumentNeedsFiles()
         {
             var error = new StringWriter();
-            Run(new string[0], new StringWriter(), error);
+            Console.SetError(error);
+            Run();
             Assert.Equal("need files!\n", error.ToString());
         }
     }
