@@ -24,9 +24,8 @@ namespace objCleaner
                 line = line.Trim();
                 lines[i] = line;
 
-                if (line.StartsWith("f")) {
-                    // The split is on single spaces, so a face with repeated spaces yields a
-                    // different count and is left unchanged.
+                if (line.StartsWith("f") && !line.Contains("  ")) {
+                    // The split is on single spaces; a face with repeated spaces is left unchanged.
                     var linfo = line.Split(new char[] { ' ' });
                     if (linfo.Length == 5) {     // quad
                         int[] indices = new int[4];
@@ -36,9 +35,10 @@ namespace objCleaner
                             // throw.
                             indices[j - 1] = int.Parse(linfo[j].Split(new char[] { '/' })[0]);
                         }
-                        // True when three of the four corners share a vertex index, leaving at
-                        // most two distinct points, for example 5 5 9 5.
-                        if (Are3Same(indices[0], indices[1], indices[2], indices[3])) {
+                        // True when three of the four corners share a vertex index, or they form two
+                        // pairs, leaving at most two distinct points, for example 5 5 9 5 or 5 9 5 9.
+                        if (Are3Same(indices[0], indices[1], indices[2], indices[3]) || (indices[0] == indices[1] && indices[2] == indices[3])
+                            || (indices[0] == indices[2] && indices[1] == indices[3]) || (indices[0] == indices[3] && indices[1] == indices[2])) {
                             // only a line or point
                             lines[i] = "#" + lines[i];
                             deleted++;

@@ -28,9 +28,9 @@ namespace objCleaner
         [Fact]
         public void CleansMesh()
         {
-            var result = Clean("v 0 0 0\nv 1 0 0\nv 0 1 0\nv 1 1 0\nf 1 2 3\nf 1 2 4 3\nf 1 1 2\nf 2 2 3 2\nf 1/1/1 2/2/1 2/3/1 3/4/1", out var printed);
-            Assert.Equal("v 0 0 0\nv 1 0 0\nv 0 1 0\nv 1 1 0\nf 1 2 3\nf 1 2 4 3\n#f 1 1 2\n#f 2 2 3 2\nf 1/1/1 2/2/1 3/4/1\n", result);
-            Assert.Equal("deleted 2 lines, reduced 1 lines\n", printed);
+            var result = Clean("v 0 0 0\nv 1 0 0\nv 0 1 0\nv 1 1 0\nf 1 2 3\nf 1 2 4 3\nf 1 1 2\nf 2 2 3 2\nf 1/1/1 2/2/1 2/3/1 3/4/1\nf 1 2 1 2\nf 1  2 3", out var printed);
+            Assert.Equal("v 0 0 0\nv 1 0 0\nv 0 1 0\nv 1 1 0\nf 1 2 3\nf 1 2 4 3\n#f 1 1 2\n#f 2 2 3 2\nf 1/1/1 2/2/1 3/4/1\n#f 1 2 1 2\nf 1  2 3\n", result);
+            Assert.Equal("deleted 3 lines, reduced 1 lines\n", printed);
         }
 
         [Theory]
